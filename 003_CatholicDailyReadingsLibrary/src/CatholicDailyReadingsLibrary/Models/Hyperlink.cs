@@ -1,0 +1,8 @@
+namespace CatholicDailyReadingsLibrary.Models
+{
+    public class Hyperlink
+    {
+        public string Text { get; set; }
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace CatholicDailyReadingsLibrary.Models
+{
+    public class Reading
+    {
+        public string Title { get; set; }
+        public DateTime Date { get; set; }
+        public string FormattedDate => Date.ToLongDateString();
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CatholicDailyReadingsLibrary.Models
+{
+    public class TextReading : Reading
+    {
+        public string HtmlReading { get; set; }
+    }
+}

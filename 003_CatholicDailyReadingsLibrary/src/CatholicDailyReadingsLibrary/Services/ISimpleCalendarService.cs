@@ -1,0 +1,12 @@
+using CatholicDailyReadingsLibrary.Models;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace CatholicDailyReadingsLibrary.Services
+{
+    public interface ISimpleCalendarService
+    {
+        Task<List<SimpleEvent>> GetSimpleEvents(DateTime timeMin, DateTime timeMax, int maxResults = 250);
+    }
+}
