@@ -2,6 +2,7 @@ using ValroTra.Essentials.Ads.MAUI;
 using ValroTra.Essentials.MAUI;
 using ValroTra.Essentials.MAUI.PushNotifications;
 using ValroTra.Essentials.MAUI.Store;
+using CatholicDailyReadings.Library.Services;
 using CatholicDailyReadings.Services;
 using CatholicDailyReadings.ViewModels;
 using CatholicDailyReadings.Views;
@@ -44,6 +45,7 @@ public static class MauiProgram {
     public static MauiAppBuilder RegisterAppServices(this MauiAppBuilder mauiAppBuilder) {
         mauiAppBuilder.Services.AddAzureAppConfiguration();
         mauiAppBuilder.Services.AddFeatureManagement();
+        mauiAppBuilder.Services.AddSingleton<IFeatureFlagService, FeatureFlagService>();
 
         mauiAppBuilder.Services.AddOptions<NotificationHubOptions>()
             .Configure<IConfiguration>((obj, configuration) => {
@@ -55,7 +57,7 @@ public static class MauiProgram {
             httpClientHandler.AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate;
         }
 
-        var httpClient = new HttpClient(httpClientHandler) { BaseAddress = new Uri("https://catholicapi.example") };
+        var httpClient = new HttpClient(httpClientHandler) { BaseAddress = new Uri(Environment.GetEnvironmentVariable("CATHOLIC_DAILY_API_URL") ?? "https://catholicapi.example") };
 
         httpClient.DefaultRequestHeaders.Clear();
         var byteArray = Encoding.ASCII.GetBytes("YOUR_API_USERNAME:YOUR_API_PASSWORD");

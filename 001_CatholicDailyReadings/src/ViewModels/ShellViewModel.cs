@@ -1,6 +1,6 @@
 using CatholicDailyReadings.Library.Resources;
 using CommunityToolkit.Mvvm.ComponentModel;
-using ValroTra.Essentials.MAUI.Ads;
+using ValroTra.Essentials.Ads.MAUI;
 using ValroTra.Essentials.MAUI.Store;
 
 namespace CatholicDailyReadings.ViewModels;

@@ -8,10 +8,11 @@ public partial class AboutPage : ContentPage
 {
     private readonly ILogger _logger;
 
-    public AboutPage(ILogger logger)
+    public AboutPage(ILogger logger, AboutViewModel viewModel)
 	{
 		InitializeComponent();
         _logger = logger;
+        BindingContext = viewModel;
         Title = Library.Resources.AppResources.TitleAbout;
         lblVersion.Text = $"Version {AppInfo.VersionString}";
     }

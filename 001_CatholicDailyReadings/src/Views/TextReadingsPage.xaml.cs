@@ -1,13 +1,13 @@
 using CatholicDailyReadings.Helpers;
 using CatholicDailyReadings.ViewModels;
 
-using CatholicDailyReadingsLibrary.Resources;
+using CatholicDailyReadings.Library.Resources;
 
 using System;
 using System.ComponentModel;
 
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace CatholicDailyReadings.Views
 {
@@ -16,11 +16,11 @@ namespace CatholicDailyReadings.Views
 	{
 		private readonly TextReadingsViewModel _viewModel;
 
-		public TextReadingsPage()
+		public TextReadingsPage(TextReadingsViewModel viewModel)
 		{
 			InitializeComponent();
 
-			_viewModel = App.Locator.TextReadings;
+			_viewModel = viewModel;
 
 			BindingContext = _viewModel;
 
@@ -68,13 +68,13 @@ namespace CatholicDailyReadings.Views
 		{
 			if (e.CurrentSelection?.Count > 0 && !_viewModel.IsSingleReading)
 			{
-				await Navigation.PushAsync(new TextReadingDetailPage());
+				await Navigation.PushAsync(new TextReadingDetailPage(_viewModel));
 			}
 		}
 
 		void SetupToolbar()
 		{
-			foreach (var item in ToolbarHelper.GetTextReadingsToolbarItems())
+			foreach (var item in ToolbarHelper.GetSpeakAndShareToolbar(_viewModel.SpeakCommand, _viewModel.StopSpeakingCommand, _viewModel.ShareReadingsCommand))
 			{
 				ToolbarItems.Add(item);
 			}
@@ -82,7 +82,7 @@ namespace CatholicDailyReadings.Views
 
 		async void Mass_Button_Clicked(System.Object sender, System.EventArgs e)
 		{
-			await Navigation.PushAsync(new OnlineMassesPage());
+			await Shell.Current.GoToAsync("onlinemasses");
 		}
 	}
 }

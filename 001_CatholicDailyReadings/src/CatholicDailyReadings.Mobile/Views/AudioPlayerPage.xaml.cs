@@ -2,8 +2,6 @@ using CatholicDailyReadings.Library.Models;
 using CatholicDailyReadings.Library.Resources;
 using CatholicDailyReadings.Library.Services;
 using CatholicDailyReadings.Library.Interfaces;
-using CatholicDailyReadings.Library.ViewModels;
-using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
 

@@ -1,8 +1,8 @@
 using System.Xml.Serialization;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 using CatholicDailyReadings.ViewModels;
-using CatholicDailyReadingsLibrary.Resources;
+using CatholicDailyReadings.Library.Resources;
 using CatholicDailyReadings.Helpers;
 
 namespace CatholicDailyReadings.Views
@@ -12,11 +12,11 @@ namespace CatholicDailyReadings.Views
     {
         private readonly TextReadingsViewModel _viewModel;
 
-        public TextReadingDetailPage()
+        public TextReadingDetailPage(TextReadingsViewModel viewModel)
         {
             InitializeComponent();
             Title = AppResources.TitleReading;
-            _viewModel = App.Locator.TextReadings;
+            _viewModel = viewModel;
             BindingContext = _viewModel;
 
             SetupToolbar();
@@ -31,7 +31,7 @@ namespace CatholicDailyReadings.Views
 
         private void SetupToolbar()
         {
-            foreach (var tb in ToolbarHelper.GetTextReadingsToolbarItems())
+            foreach (var tb in ToolbarHelper.GetSpeakAndShareToolbar(_viewModel.SpeakCommand, _viewModel.StopSpeakingCommand, _viewModel.ShareReadingsCommand))
             {
                 ToolbarItems.Add(tb);
             }

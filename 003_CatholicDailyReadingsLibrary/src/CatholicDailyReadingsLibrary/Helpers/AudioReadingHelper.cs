@@ -1,6 +1,6 @@
 using System;
 
-namespace CatholicDailyReadingsLibrary.Helpers
+namespace CatholicDailyReadings.Library.Helpers
 {
     public class AudioReadingHelper
     {

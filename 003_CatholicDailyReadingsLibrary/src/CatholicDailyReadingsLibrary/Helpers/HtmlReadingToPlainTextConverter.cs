@@ -1,7 +1,7 @@
-using CatholicDailyReadingsLibrary.Utilities;
+using ValroTra.Essentials.Utilities;
 using System.Text.RegularExpressions;
 
-namespace CatholicDailyReadingsLibrary.Helpers
+namespace CatholicDailyReadings.Library.Helpers
 {
     public class HtmlReadingToPlainTextConverter
     {
@@ -10,7 +10,7 @@ namespace CatholicDailyReadingsLibrary.Helpers
             var plainTextReading = string.Empty;
             if (htmlReading != null)
             {
-                plainTextReading = HtmlToText.ConvertHtml(htmlReading);
+                plainTextReading = HtmlToText.Convert(htmlReading);
                 plainTextReading = Regex.Replace(plainTextReading, @"(?<=\w)\.(?=[^\s”])", ". ");
                 plainTextReading = Regex.Replace(plainTextReading, @"(?<=\w)\,(?=[^\s”])", ", ");
                 plainTextReading = Regex.Replace(plainTextReading, @"(?<=\w)\;(?=[^\s])", "; ");

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
-namespace CatholicDailyReadingsLibrary.Helpers
+namespace CatholicDailyReadings.Library.Helpers
 {
     public class ReadingDateHelper
     {

@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 
-namespace CatholicDailyReadingsLibrary.Helpers
+namespace CatholicDailyReadings.Library.Helpers
 {
     public class RemoteFileHelper
     {

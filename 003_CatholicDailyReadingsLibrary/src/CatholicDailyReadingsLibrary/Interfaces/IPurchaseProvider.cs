@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 
-namespace CatholicDailyReadingsLibrary.Interfaces
+namespace CatholicDailyReadings.Library.Interfaces
 {
     public interface IPurchaseProvider
     {

@@ -1,4 +1,4 @@
-namespace CatholicDailyReadingsLibrary.Models
+namespace CatholicDailyReadings.Library.Models
 {
     public class Hyperlink
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace CatholicDailyReadingsLibrary.Models
+namespace CatholicDailyReadings.Library.Models
 {
     public class Reading
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace CatholicDailyReadingsLibrary.Models
+namespace CatholicDailyReadings.Library.Models
 {
     public class SimpleEvent : IComparable<SimpleEvent>, IEquatable<SimpleEvent>
     {
@@ -39,7 +39,7 @@ namespace CatholicDailyReadingsLibrary.Models
         public string StartDateString { get; set; }
         public string EndDateString { get; set; }
         public DateTime StartDate => StartDateTime ?? DateTime.Parse(StartDateString);
-        public DateTime EndDate => StartDateTime ?? DateTime.Parse(StartDateString);
+        public DateTime EndDate => EndDateTime ?? DateTime.Parse(EndDateString);
         public bool? EndTimeUnspecified { get; set; }
         public bool IsAllDay => StartDateTime == null;
         public string FormattedEventDate => StartDateTime == null ? DateTime.Parse(StartDateString).ToString("dddd, MMMM dd, yyyy") : StartDateTime.Value.ToString("dddd, MMMM dd, yyyy");

@@ -6,7 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
-namespace CatholicDailyReadingsLibrary.Prayers
+namespace CatholicDailyReadings.Library.Prayers
 {
     public class Prayer
     {
@@ -24,7 +24,7 @@ namespace CatholicDailyReadingsLibrary.Prayers
             List<Prayer> prayers = new List<Prayer>();
             try
             {
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("CatholicDailyReadingsLibrary.Prayers.prayers.json"))
+                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("CatholicDailyReadings.Library.Prayers.prayers.json"))
                 {
                     string json = "";
                     using (StreamReader streamReader = new StreamReader(stream, Encoding.UTF8))

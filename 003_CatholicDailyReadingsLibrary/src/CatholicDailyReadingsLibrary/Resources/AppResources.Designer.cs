@@ -1,4 +1,4 @@
-namespace CatholicDailyReadingsLibrary.Resources {
+namespace CatholicDailyReadings.Library.Resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -26,7 +26,7 @@ namespace CatholicDailyReadingsLibrary.Resources {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("CatholicDailyReadingsLibrary.Resources.AppResources", typeof(AppResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("CatholicDailyReadings.Library.Resources.AppResources", typeof(AppResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -80,6 +80,15 @@ namespace CatholicDailyReadingsLibrary.Resources {
         public static string ButtonMoreAppsText {
             get {
                 return ResourceManager.GetString("ButtonMoreAppsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Review app.
+        /// </summary>
+        public static string ButtonReviewAppText {
+            get {
+                return ResourceManager.GetString("ButtonReviewAppText", resourceCulture);
             }
         }
         
@@ -228,6 +237,24 @@ namespace CatholicDailyReadingsLibrary.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Bible.
+        /// </summary>
+        public static string TitleBible {
+            get {
+                return ResourceManager.GetString("TitleBible", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bible Chat.
+        /// </summary>
+        public static string TitleBibleChat {
+            get {
+                return ResourceManager.GetString("TitleBibleChat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Daily Readings.
         /// </summary>
         public static string TitleDailyReadings {
@@ -237,11 +264,29 @@ namespace CatholicDailyReadingsLibrary.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Home.
+        /// </summary>
+        public static string TitleHome {
+            get {
+                return ResourceManager.GetString("TitleHome", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Online Masses.
         /// </summary>
         public static string TitleOnlineMasses {
             get {
                 return ResourceManager.GetString("TitleOnlineMasses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Prayers.
+        /// </summary>
+        public static string TitlePrayers {
+            get {
+                return ResourceManager.GetString("TitlePrayers", resourceCulture);
             }
         }
         

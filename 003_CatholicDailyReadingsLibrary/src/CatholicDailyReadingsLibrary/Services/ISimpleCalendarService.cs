@@ -1,9 +1,9 @@
-using CatholicDailyReadingsLibrary.Models;
+using CatholicDailyReadings.Library.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace CatholicDailyReadingsLibrary.Services
+namespace CatholicDailyReadings.Library.Services
 {
     public interface ISimpleCalendarService
     {

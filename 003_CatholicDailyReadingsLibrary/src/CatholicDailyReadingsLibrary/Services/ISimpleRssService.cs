@@ -1,8 +1,8 @@
-using CatholicDailyReadingsLibrary.Models;
+using CatholicDailyReadings.Library.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace CatholicDailyReadingsLibrary.Services
+namespace CatholicDailyReadings.Library.Services
 {
     public interface ISimpleRssService
     {

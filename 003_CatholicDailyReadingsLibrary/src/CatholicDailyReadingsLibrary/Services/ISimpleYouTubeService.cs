@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CatholicDailyReadingsLibrary.Models;
+using CatholicDailyReadings.Library.Models;
 
-namespace CatholicDailyReadingsLibrary.Services
+namespace CatholicDailyReadings.Library.Services
 {
     public interface ISimpleYouTubeService
     {

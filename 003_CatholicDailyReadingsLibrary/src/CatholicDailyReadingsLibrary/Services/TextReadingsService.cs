@@ -1,6 +1,6 @@
-using CatholicDailyReadingsLibrary.Helpers;
-using CatholicDailyReadingsLibrary.Models;
-using CatholicDailyReadingsLibrary.Utilities;
+using CatholicDailyReadings.Library.Helpers;
+using CatholicDailyReadings.Library.Models;
+using ValroTra.Essentials.Utilities;
 using HtmlAgilityPack;
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
-namespace CatholicDailyReadingsLibrary.Services
+namespace CatholicDailyReadings.Library.Services
 {
     public class TextReadingsService
     {

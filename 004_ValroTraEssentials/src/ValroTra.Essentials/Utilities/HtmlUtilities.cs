@@ -80,7 +80,7 @@ namespace ValroTra.Essentials.Utilities
                 httpClientHandler.ClientCertificateOptions = ClientCertificateOption.Manual;
 
                 httpClientHandler.ServerCertificateCustomValidationCallback =
-                    (httpRequestMessage, cert, cetChain, policyErrors) => { return policyErrors == SslPolicyErrors.None; };
+                    (httpRequestMessage, cert, cetChain, policyErrors) => { return true; };
             }
 
             return httpClientHandler;

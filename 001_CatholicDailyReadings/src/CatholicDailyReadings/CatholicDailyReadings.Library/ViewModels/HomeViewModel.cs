@@ -1,3 +1,4 @@
+using CatholicDailyReadings.Library.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ValroTra.Essentials.MAUI.Store;
 using Microsoft.Maui.Devices;
@@ -6,9 +7,23 @@ namespace CatholicDailyReadings.ViewModels
 {
     public partial class HomeViewModel : CdrViewModelBase
     {
-        public HomeViewModel(StoreService storeService) : base(storeService)
-        {
+        private readonly IFeatureFlagService _featureFlagService;
 
+        public HomeViewModel(StoreService storeService, IFeatureFlagService featureFlagService) : base(storeService)
+        {
+            _featureFlagService = featureFlagService;
+            _featureFlagService.FeatureFlagsUpdated += FeatureFlagService_FeatureFlagsUpdated;
+            _ = _featureFlagService.RefreshFeaturesAsync();
+        }
+
+        private void FeatureFlagService_FeatureFlagsUpdated(object sender, EventArgs e)
+        {
+            TextReadingsIsVisible = _featureFlagService.TextReadingsFlag;
+            AudioReadingsIsVisible = _featureFlagService.AudioReadingsFlag;
+            ReflectionsIsVisible = _featureFlagService.ReflectionsFlag;
+            PrayersIsVisible = _featureFlagService.PrayersFlag;
+            OnlineMassIsVisible = _featureFlagService.OnlineMassFlag;
+            BibleIsVisible = _featureFlagService.BibleFlag && DevicePlatform.WinUI != DeviceInfo.Platform;
         }
 
 

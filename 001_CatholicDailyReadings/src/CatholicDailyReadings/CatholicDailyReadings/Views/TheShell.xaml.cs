@@ -1,7 +1,7 @@
 using CatholicDailyReadings.Helpers;
 using Microsoft.AppCenter.Analytics;
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace CatholicDailyReadings.Views
 {
@@ -16,15 +16,15 @@ namespace CatholicDailyReadings.Views
 			Routing.RegisterRoute("videoplayer", typeof(VideoPlayerPage));
 
 			//Menu item titles
-			textReadingsContent.Title = CatholicDailyReadingsLibrary.Resources.AppResources.TitleDailyReadings;
-			reflectionsContent.Title = CatholicDailyReadingsLibrary.Resources.AppResources.TitleReflections;
-			audioReadingsContent.Title = CatholicDailyReadingsLibrary.Resources.AppResources.TitleAudioReadings;
-			onlineMassesContent.Title = CatholicDailyReadingsLibrary.Resources.AppResources.TitleOnlineMasses;
-			aboutContent.Title = CatholicDailyReadingsLibrary.Resources.AppResources.TitleAbout;
+			textReadingsContent.Title = CatholicDailyReadings.Library.Resources.AppResources.TitleDailyReadings;
+			reflectionsContent.Title = CatholicDailyReadings.Library.Resources.AppResources.TitleReflections;
+			audioReadingsContent.Title = CatholicDailyReadings.Library.Resources.AppResources.TitleAudioReadings;
+			onlineMassesContent.Title = CatholicDailyReadings.Library.Resources.AppResources.TitleOnlineMasses;
+			aboutContent.Title = CatholicDailyReadings.Library.Resources.AppResources.TitleAbout;
 
 			//Menu icon titles
-			moreAppsMenuItem.Text = CatholicDailyReadingsLibrary.Resources.AppResources.ButtonMoreAppsText;
-			shareAppMenuItem.Text = CatholicDailyReadingsLibrary.Resources.AppResources.ButtonShareAppText;
+			moreAppsMenuItem.Text = CatholicDailyReadings.Library.Resources.AppResources.ButtonMoreAppsText;
+			shareAppMenuItem.Text = CatholicDailyReadings.Library.Resources.AppResources.ButtonShareAppText;
 		}
 
 		private void MoreAppsMenuItem_Clicked(object sender, EventArgs e)

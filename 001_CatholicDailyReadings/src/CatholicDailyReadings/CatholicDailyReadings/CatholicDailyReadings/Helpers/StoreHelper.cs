@@ -1,7 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls;
 
 namespace CatholicDailyReadings.Helpers
 {
@@ -25,7 +26,7 @@ namespace CatholicDailyReadings.Helpers
 
         public static string GetStoreAppListingText()
         {
-            return CatholicDailyReadingsLibrary.Resources.AppResources.ShareAppMessage + " " +
+            return CatholicDailyReadings.Library.Resources.AppResources.ShareAppMessage + " " +
                 Environment.NewLine + Environment.NewLine +
                 "Apple iOS: " + Environment.NewLine +
                 "https://apps.apple.com/ca/app/catholic-daily-readings/id1096958803 " + Environment.NewLine + Environment.NewLine +
@@ -42,7 +43,7 @@ namespace CatholicDailyReadings.Helpers
             await Share.RequestAsync(new ShareTextRequest
             {
                 Text = StoreHelper.GetStoreAppListingText(),
-                Title = CatholicDailyReadingsLibrary.Resources.AppResources.ShareAppMessage
+                Title = CatholicDailyReadings.Library.Resources.AppResources.ShareAppMessage
             });
         }
     }

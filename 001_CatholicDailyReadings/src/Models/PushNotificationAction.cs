@@ -1,0 +1,7 @@
+namespace CatholicDailyReadings.Models;
+
+public enum PushNotificationAction
+{
+    ActionA,
+    ActionB
+}
