@@ -175,7 +175,7 @@ public partial class TextReadingsViewModel : CdrViewModelBase
             StopSpeaking();
 
             _speechCancellationTokenSource = new CancellationTokenSource();
-            await TextToSpeech.Default.SpeakAsync(SelectedReadingPlain, _speechCancellationTokenSource.Token);
+            await TextToSpeech.Default.SpeakAsync(SelectedReadingPlain, cancelToken: _speechCancellationTokenSource.Token);
         }
         catch (Exception)
         {

@@ -1,5 +1,4 @@
 using Microsoft.Maui.Hosting;
-using Microsoft.Maui.LifecycleEvents;
 
 namespace ValroTra.Essentials.Ads.MAUI;
 public static class MauiAppBuilderExtensions

@@ -26,7 +26,7 @@ public partial class PrayersPage : ContentPage
         _viewModel = viewModel;
 
         BindingContext = _viewModel;
-        Title = Library.AppResources.TitlePrayers;
+        Title = Library.Resources.AppResources.TitlePrayers;
 
         prayerCollection.SelectionChanged += PrayerCollection_SelectionChanged_Async;
         prayerCollection.SelectedItem = null;
