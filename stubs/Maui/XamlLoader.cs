@@ -1,5 +1,5 @@
 // Stand-in for the XAML reading of Microsoft.Maui.Controls.Xaml (not served here): InitializeComponent (written by stubs/Maui.SourceGen)
-// reads the page's XAML at run time. Elements of MAUI's or Xamarin.Forms' xmlns are the stand-in's controls, clr-namespace elements the app's
+// reads the page's XAML at run time. Elements of MAUI's xmlns are the stand-in's controls, clr-namespace elements the app's
 // types; what the stand-in does not model (styles, colours, sizes, grid rows, attached properties, unknown attributes) is skipped.
 using System.Collections;
 using System.Globalization;
@@ -24,7 +24,6 @@ public sealed class XamlCompilationAttribute : Attribute
 public static class XamlLoader
 {
     const string Maui = "http://schemas.microsoft.com/dotnet/2021/maui";
-    const string Forms = "http://xamarin.com/schemas/2014/forms";
     static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2009/xaml";
 
     public static void Load(object view, string xaml) => Load(view, xaml, view.GetType().Assembly);
@@ -70,7 +69,7 @@ public static class XamlLoader
 
         object? Create(XElement element, List<object> path, Type? type)
         {
-            var maui = element.Name.NamespaceName is Maui or Forms;
+            var maui = element.Name.NamespaceName == Maui;
             if (maui && element.Name.LocalName == "OnPlatform")
             {
                 var on = element.Elements().FirstOrDefault(o => ((string?)o.Attribute("Platform"))?.Split(',').Any(p => p.Trim() == "Android") == true);
@@ -91,7 +90,7 @@ public static class XamlLoader
         Type? Resolve(XName name)
         {
             var ns = name.NamespaceName;
-            if (ns is Maui or Forms) return typeof(XamlLoader).Assembly.GetType("Microsoft.Maui.Controls." + name.LocalName);
+            if (ns == Maui) return typeof(XamlLoader).Assembly.GetType("Microsoft.Maui.Controls." + name.LocalName);
             if (!ns.StartsWith("clr-namespace:")) return null;
             var parts = ns["clr-namespace:".Length..].Split(";assembly=");
             return (parts.Length > 1 ? Assembly.Load(parts[1]) : assembly).GetType(parts[0] + "." + name.LocalName, true);
