@@ -27,19 +27,23 @@ public sealed class BindableProperty
     internal readonly object? Default;
     internal readonly BindingMode Mode;
     internal readonly Action<BindableObject, object?, object?>? Changed;
+    internal readonly Func<BindableObject, object?, object?>? Coerce;
 
-    BindableProperty(string name, Type type, object? defaultValue, BindingMode mode, Action<BindableObject, object?, object?>? changed)
+    BindableProperty(string name, Type type, object? defaultValue, BindingMode mode, Action<BindableObject, object?, object?>? changed,
+        Func<BindableObject, object?, object?>? coerce)
     {
         Name = name;
         Type = type;
         Default = defaultValue ?? (type.IsValueType ? Activator.CreateInstance(type) : null);
         Mode = mode;
         Changed = changed;
+        Coerce = coerce;
     }
 
     public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object? defaultValue = null,
-        BindingMode defaultBindingMode = BindingMode.OneWay, Action<BindableObject, object?, object?>? propertyChanged = null) =>
-        new(propertyName, returnType, defaultValue, defaultBindingMode, propertyChanged);
+        BindingMode defaultBindingMode = BindingMode.OneWay, Action<BindableObject, object?, object?>? propertyChanged = null,
+        Func<BindableObject, object?, object?>? coerceValue = null) =>
+        new(propertyName, returnType, defaultValue, defaultBindingMode, propertyChanged, coerceValue);
 }
 
 public class BindableObject : INotifyPropertyChanged
@@ -72,6 +76,7 @@ public class BindableObject : INotifyPropertyChanged
     internal void SetValue(BindableProperty property, object? value, bool toSource)
     {
         object? old;
+        if (property.Coerce != null) value = property.Coerce(this, value);
         lock (_values)
         {
             old = GetValue(property);
@@ -156,7 +161,10 @@ sealed class BindingExpression
     {
         PropertyChangedEventHandler handler = (_, e) =>
         {
-            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == name) Apply();
+            if (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != name) return;
+            // A change raised on another thread is applied on the UI thread, one at a time, as MAUI's dispatcher does.
+            if (UiThread.IsCurrent) Apply();
+            else UiThread.Main.Post(_ => Apply(), null);
         };
         source.PropertyChanged += handler;
         _unsubscribe.Add(() => source.PropertyChanged -= handler);

@@ -286,12 +286,14 @@ public class DateChangedEventArgs : EventArgs
 
 public class DatePicker : View
 {
-    public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(DatePicker), null, BindingMode.TwoWay,
-        (picker, _, _) => ((DatePicker)picker).DateSelected?.Invoke(picker, new DateChangedEventArgs()));
+    public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(DatePicker), DateTime.Today, BindingMode.TwoWay,
+        (picker, _, _) => ((DatePicker)picker).DateSelected?.Invoke(picker, new DateChangedEventArgs()), KeepInRange);
 
-    public static readonly BindableProperty MinimumDateProperty = BindableProperty.Create(nameof(MinimumDate), typeof(DateTime), typeof(DatePicker));
+    public static readonly BindableProperty MinimumDateProperty = BindableProperty.Create(nameof(MinimumDate), typeof(DateTime), typeof(DatePicker), new DateTime(1900, 1, 1),
+        propertyChanged: (picker, _, _) => picker.SetValue(DateProperty, ((DatePicker)picker).Date));
 
-    public static readonly BindableProperty MaximumDateProperty = BindableProperty.Create(nameof(MaximumDate), typeof(DateTime), typeof(DatePicker));
+    public static readonly BindableProperty MaximumDateProperty = BindableProperty.Create(nameof(MaximumDate), typeof(DateTime), typeof(DatePicker), new DateTime(2100, 12, 31),
+        propertyChanged: (picker, _, _) => picker.SetValue(DateProperty, ((DatePicker)picker).Date));
 
     public DateTime Date
     {
@@ -312,6 +314,13 @@ public class DatePicker : View
     }
 
     public event EventHandler<DateChangedEventArgs>? DateSelected;
+
+    // The date stays between the minimum and the maximum date; a new minimum or maximum moves it into range.
+    static object? KeepInRange(BindableObject bindable, object? value)
+    {
+        var (picker, date) = ((DatePicker)bindable, (DateTime)value!);
+        return date < picker.MinimumDate ? picker.MinimumDate : date > picker.MaximumDate ? picker.MaximumDate : date;
+    }
 }
 
 public abstract class WebViewSource
@@ -335,7 +344,7 @@ public class WebNavigatingEventArgs(string url) : EventArgs
     public bool Cancel { get; set; }
 }
 
-// Eval is recorded in EvaluatedScripts; SendNavigating plays a link followed inside the web view.
+// Eval prints one line; SendNavigating plays a link followed inside the web view.
 public class WebView : View
 {
     public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(WebViewSource), typeof(WebView));
@@ -346,11 +355,9 @@ public class WebView : View
         set => SetValue(SourceProperty, value);
     }
 
-    public IList<string> EvaluatedScripts { get; } = new List<string>();
-
     public event EventHandler<WebNavigatingEventArgs>? Navigating;
 
-    public void Eval(string script) => EvaluatedScripts.Add(script);
+    public void Eval(string script) => StandInDevice.Record("[webview] " + script);
 
     public void SendNavigating(WebNavigatingEventArgs args)
     {

@@ -1,6 +1,8 @@
 // Stand-in for the Android phone's implementations of Microsoft.Maui.Essentials (the real package's net10.0 build has none):
 // installed at the app's start. Browser, launcher, share and text-to-speech each print one line and add it to Records;
 // connectivity is the internet until a caller sets NetworkAccess; app info comes from the app's assembly; preferences live in memory.
+// The UI thread runs what is posted to it one at a time, in order, and awaits on it come back to it, as Android's main thread does.
+using System.Collections.Concurrent;
 using System.Reflection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
@@ -37,6 +39,50 @@ public static class StandInDevice
     {
         lock (Records) Records.Add(line);
         Console.WriteLine(line);
+    }
+
+    // Runs work on the UI thread; its result or exception comes back to the caller's thread.
+    public static Task<T> OnUiThreadAsync<T>(Func<Task<T>> work)
+    {
+        var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+        UiThread.Main.Post(async _ =>
+        {
+            try
+            {
+                done.SetResult(await work());
+            }
+            catch (Exception e)
+            {
+                done.SetException(e);
+            }
+        }, null);
+        return done.Task;
+    }
+
+    public static Task<T> OnUiThreadAsync<T>(Func<T> work) => OnUiThreadAsync(() => Task.FromResult(work()));
+}
+
+sealed class UiThread : SynchronizationContext
+{
+    internal static readonly UiThread Main = new();
+
+    readonly BlockingCollection<(SendOrPostCallback Callback, object? State)> _queue = new();
+    readonly Thread _thread;
+
+    UiThread()
+    {
+        _thread = new Thread(Run) { IsBackground = true, Name = "UI thread" };
+        _thread.Start();
+    }
+
+    internal static bool IsCurrent => Thread.CurrentThread == Main._thread;
+
+    public override void Post(SendOrPostCallback d, object? state) => _queue.Add((d, state));
+
+    void Run()
+    {
+        SetSynchronizationContext(this);
+        foreach (var (callback, state) in _queue.GetConsumingEnumerable()) callback(state);
     }
 }
 

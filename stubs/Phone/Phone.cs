@@ -1,6 +1,7 @@
 // Stand-in for the Android phone that hosts the app (no Android build runs here). It does the host's part and no more:
 // starts the web API stand-in in this process (unless CATHOLIC_DAILY_API_URL is set) and points the app at it, creates
 // MainApplication and launches MainActivity as Android does, runs typed commands on the screen and prints the screen as text.
+// The app starts, and each command runs, on the device's UI thread; a command that doesn't fit the screen is answered with one line.
 using System.Globalization;
 using System.Text;
 using Android.Runtime;
@@ -29,10 +30,12 @@ public sealed class Phone
             Environment.SetEnvironmentVariable(ApiUrlVariable, phone._webApi.Urls.First() + "/");
         }
 
-        var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-        application.OnCreate();
-        new MainActivity().OnCreate();
-        return phone;
+        return await StandInDevice.OnUiThreadAsync(() =>
+        {
+            new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
+            new MainActivity().OnCreate();
+            return phone;
+        });
     }
 
     public Task StopAsync() => _webApi?.StopAsync() ?? Task.CompletedTask;
@@ -41,25 +44,46 @@ public sealed class Phone
 
     public async Task<string> RunAsync(string command)
     {
+        try
+        {
+            var flyout = await StandInDevice.OnUiThreadAsync(() => Run(command));
+            return flyout ?? await SettleAsync();
+        }
+        catch (ArgumentException e)
+        {
+            return e.Message;
+        }
+    }
+
+    // Returns the flyout or the commands when asked for; null when the screen is to be printed once settled.
+    async Task<string?> Run(string command)
+    {
         var words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         var argument = string.Join(' ', words.Skip(1));
+        string Word(int index) => index < words.Length ? words[index] : throw new ArgumentException($"{words[0]}: a word is missing. Commands: {Commands}");
         switch (words[0])
         {
             case "tap":
-                Tap(argument);
+                Tap(argument.Length > 0 ? argument : Word(1));
                 break;
             case "select":
-                var list = Find<CollectionView>(words[1]);
-                list.SelectedItem = list.ItemsSource!.Cast<object>().ElementAt(int.Parse(words[2]));
+                var list = Find<CollectionView>(Word(1));
+                var items = list.ItemsSource?.Cast<object>().ToList() ?? [];
+                list.SelectedItem = int.TryParse(Word(2), out var index) && index >= 0 && index < items.Count
+                    ? items[index]
+                    : throw new ArgumentException($"{words[1]} has no item {words[2]}; it has {items.Count} items.");
                 break;
             case "date":
-                Find<DatePicker>(words[1]).Date = DateTime.ParseExact(words[2], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                var picker = Find<DatePicker>(Word(1));
+                picker.Date = DateTime.TryParseExact(Word(2), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
+                    ? date
+                    : throw new ArgumentException($"{words[2]} is not a date of the form yyyy-MM-dd.");
                 break;
             case "refresh":
-                Descendants(Page).OfType<RefreshView>().First().IsRefreshing = true;
+                (Descendants(Page).OfType<RefreshView>().FirstOrDefault() ?? throw new ArgumentException("Nothing to refresh on this page.")).IsRefreshing = true;
                 break;
             case "navigate":
-                Find<WebView>(words[1]).SendNavigating(new WebNavigatingEventArgs(words[2]));
+                Find<WebView>(Word(1)).SendNavigating(new WebNavigatingEventArgs(Word(2)));
                 break;
             case "back":
                 await Shell.Current.GoToAsync("..");
@@ -73,18 +97,18 @@ public sealed class Phone
             default:
                 return "Commands: " + Commands;
         }
-        return await SettleAsync();
+        return null;
     }
 
     // Waits until the page's view model is not refreshing and the screen has stayed the same for 1.5 s (the daily
     // readings load on their view model's timer, a second after it is made), 15 s at most.
     public async Task<string> SettleAsync()
     {
-        var screen = Screen();
+        var screen = await StandInDevice.OnUiThreadAsync(Screen);
         for (int i = 0, same = 0; i < 150 && same < 15; i++)
         {
             await Task.Delay(100);
-            var next = Screen();
+            var next = await StandInDevice.OnUiThreadAsync(Screen);
             same = next == screen && !IsRefreshing() ? same + 1 : 0;
             screen = next;
         }
@@ -136,6 +160,7 @@ public sealed class Phone
         {
             case CollectionView list:
                 var items = list.LogicalChildren.Select((item, i) => $"  {i}. " + string.Join(" ", Descendants(item).Prepend(item).Select(Text).OfType<string>())).ToList();
+                if (list.ScrolledToIndex >= 0) name = $"{list.StyleId} (scrolled to {list.ScrolledToIndex}): ";
                 screen.AppendLine(name + (items.Count > 0 ? "\n" + string.Join("\n", items) : $"(empty) {list.EmptyView}"));
                 return;
             case WebView web:

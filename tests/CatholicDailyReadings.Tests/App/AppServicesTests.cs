@@ -101,14 +101,14 @@ public class AppServicesTests
     [Fact]
     public async Task HidesTheSectionWhoseFlagIsOff()
     {
-        await Phone.StartAsync();
+        var phone = await Phone.StartAsync();
         var services = MauiApplication.Current.Services;
         var configuration = (IConfigurationRoot)services.GetRequiredService<IConfiguration>();
         configuration["FeatureManagement:CDR_Prayers"] = "false";
         configuration.Reload();
         await services.GetRequiredService<IFeatureFlagService>().RefreshFeaturesAsync();
 
-        var home = Phone.Screen();
+        var home = await phone.SettleAsync();
         Assert.DoesNotContain("prayersButton", home);
         Assert.Contains($"textReadingsButton: {AppResources.TitleDailyReadings}\n", home);
     }

@@ -35,6 +35,19 @@ public class ReadingsTests
         Assert.Equal(["[browser] " + reading.Url], StandInDevice.Records);
     }
 
+    // The picker keeps to the view model's range, 180 days either side of today.
+    [Fact]
+    public async Task PicksNoDayBeyondTheRange()
+    {
+        var phone = await Phone.StartAsync();
+        await phone.RunAsync("tap textReadingsButton");
+
+        var screen = await phone.RunAsync($"date datePicker {DateTime.Today.AddYears(1):yyyy-MM-dd}");
+
+        Assert.Contains($"datePicker: {DateTime.Today.AddDays(180):yyyy-MM-dd}\n", screen);
+        Assert.Equal(DateTime.Today.AddDays(180), ((TextReadingsViewModel)Phone.Page.BindingContext).ReadingDate);
+    }
+
     [Fact]
     public async Task ReadsTheReadingAloudStopsAndSharesItWithTheStoreListing()
     {
@@ -63,12 +76,12 @@ public class ReadingsTests
     public async Task ListsWithTodaysIndexAndOpensTheSelectedOne(string button, string list)
     {
         var phone = await Phone.StartAsync();
-        await phone.RunAsync("tap " + button);
+        var screen = await phone.RunAsync("tap " + button);
         dynamic model = Phone.Page.BindingContext;
         List<Reading> readings = model.Readings;
         int today = model.IndexOfToday;
         Assert.Equal(DateTime.Today, readings[today].Date);
-        Assert.Equal(today, ((CollectionView)Phone.Page.FindByName(list)!).ScrolledToIndex);
+        Assert.Contains($"{list} (scrolled to {today}): \n", screen);
 
         StandInDevice.Records.Clear();
         await phone.RunAsync($"select {list} {today}");

@@ -22,8 +22,9 @@ public class WebPagesTests
         var bible = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "bible.html"));
         Assert.EndsWith(bible, ((HtmlWebViewSource)WebView.Source!).Html);
 
+        StandInDevice.Records.Clear();
         await phone.RunAsync("tap buttonTop");
-        Assert.Equal(["window.scrollTo(0, 0)"], WebView.EvaluatedScripts);
+        Assert.Equal(["[webview] window.scrollTo(0, 0)"], StandInDevice.Records);
     }
 
     [Fact]
