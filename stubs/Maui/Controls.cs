@@ -290,10 +290,10 @@ public class DatePicker : View
         (picker, _, _) => ((DatePicker)picker).DateSelected?.Invoke(picker, new DateChangedEventArgs()), KeepInRange);
 
     public static readonly BindableProperty MinimumDateProperty = BindableProperty.Create(nameof(MinimumDate), typeof(DateTime), typeof(DatePicker), new DateTime(1900, 1, 1),
-        propertyChanged: (picker, _, _) => picker.SetValue(DateProperty, ((DatePicker)picker).Date));
+        propertyChanged: MoveDateIntoRange);
 
     public static readonly BindableProperty MaximumDateProperty = BindableProperty.Create(nameof(MaximumDate), typeof(DateTime), typeof(DatePicker), new DateTime(2100, 12, 31),
-        propertyChanged: (picker, _, _) => picker.SetValue(DateProperty, ((DatePicker)picker).Date));
+        propertyChanged: MoveDateIntoRange);
 
     public DateTime Date
     {
@@ -321,6 +321,8 @@ public class DatePicker : View
         var (picker, date) = ((DatePicker)bindable, (DateTime)value!);
         return date < picker.MinimumDate ? picker.MinimumDate : date > picker.MaximumDate ? picker.MaximumDate : date;
     }
+
+    static void MoveDateIntoRange(BindableObject picker, object? oldValue, object? newValue) => picker.SetValue(DateProperty, ((DatePicker)picker).Date);
 }
 
 public abstract class WebViewSource

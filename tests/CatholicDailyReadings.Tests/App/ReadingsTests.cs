@@ -8,7 +8,6 @@ using CatholicDailyReadings.ViewModels;
 using CatholicDailyWebApi.Client;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
-using Microsoft.Maui.Controls;
 using Microsoft.Maui.Networking;
 using ValroTra.Essentials.MAUI.Store;
 using Xunit;
