@@ -64,6 +64,7 @@ public class GoogleClientsTests : IDisposable
         var links = await new YouTubeService("key", "Catholic Daily Readings").GetVideoLinks("https://www.youtube.com/playlist?list=PL1", 2);
 
         Assert.Equal(new[] { "Day 1 https://www.youtube.com/embed/a1", "Day 2 https://www.youtube.com/embed/b2" }, links.Select(l => $"{l.Text} {l.Url}"));
+        Assert.Single(await new YouTubeService("key", "Catholic Daily Readings").GetVideoLinks("https://www.youtube.com/playlist?list=PL1&index=2", 1));
     }
 }
 
@@ -101,13 +102,14 @@ public class HtmlAndFeedTests
         Assert.Empty(await HtmlUtilities.GetIFrameSourcesAsync(" ", false));
     }
 
+    // A server whose certificate doesn't hold is refused, whatever the caller asks.
     [Fact]
     public async Task IFrameSourcesOverSelfSignedHttps()
     {
         using var server = new LocalServer(selfSignedHttps: true);
         server.Pages["/live"] = "<iframe src='https://www.youtube.com/embed/a1'></iframe>";
 
-        Assert.Equal(new[] { "https://www.youtube.com/embed/a1" }, await HtmlUtilities.GetIFrameSourcesAsync(server.Url + "/live", ignoreCertificateErrors: true));
+        await Assert.ThrowsAsync<HttpRequestException>(() => HtmlUtilities.GetIFrameSourcesAsync(server.Url + "/live", ignoreCertificateErrors: true));
         await Assert.ThrowsAsync<HttpRequestException>(() => HtmlUtilities.GetIFrameSourcesAsync(server.Url + "/live", ignoreCertificateErrors: false));
     }
 

@@ -41,9 +41,9 @@ namespace ValroTra.Essentials.Utilities
             {
                 try
                 {
-                    var client = new HttpClient(GetHttpClientHandler(ignoreCertificateErrors));
+                    using var client = new HttpClient(GetHttpClientHandler(ignoreCertificateErrors));
 
-                    var response = await client.GetAsync(url);
+                    using var response = await client.GetAsync(url);
                     if (response.IsSuccessStatusCode)
                     {
                         var text = await response.Content.ReadAsStringAsync();
@@ -80,7 +80,7 @@ namespace ValroTra.Essentials.Utilities
                 httpClientHandler.ClientCertificateOptions = ClientCertificateOption.Manual;
 
                 httpClientHandler.ServerCertificateCustomValidationCallback =
-                    (httpRequestMessage, cert, cetChain, policyErrors) => { return true; };
+                    (httpRequestMessage, cert, cetChain, policyErrors) => { return policyErrors == SslPolicyErrors.None; };
             }
 
             return httpClientHandler;

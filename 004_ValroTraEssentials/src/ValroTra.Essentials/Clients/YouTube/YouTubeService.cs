@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Web;
 using ValroTra.Essentials.Models;
 using Google.Apis.Services;
 using Google.Apis.YouTube.v3;
@@ -28,7 +29,7 @@ namespace ValroTra.Essentials.Clients.YouTube
 
             var request = this._service.PlaylistItems.List("contentDetails,snippet");
 
-            string playlistId = playlistUrl.Substring(playlistUrl.LastIndexOf('=') + 1);
+            string playlistId = HttpUtility.ParseQueryString(new Uri(playlistUrl).Query)["list"];
             request.PlaylistId = playlistId;
             request.MaxResults = maxResults;
 
