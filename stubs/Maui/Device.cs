@@ -108,10 +108,12 @@ sealed class Phone(Assembly app) : IConnectivity, IBrowser, ILauncher, IShare, I
 
     public Task<bool> OpenAsync(OpenFileRequest request) => throw new NotSupportedException();
 
-    static Task<bool> Open(string what, Uri uri)
+    // As on a device, the other app is started and the call returns later.
+    static async Task<bool> Open(string what, Uri uri)
     {
         StandInDevice.Record($"[{what}] {uri.OriginalString}");
-        return Task.FromResult(true);
+        await Task.Yield();
+        return true;
     }
 
     public Task RequestAsync(ShareTextRequest request)

@@ -77,7 +77,9 @@ public partial class TextReadingsViewModel : CdrViewModelBase
         {
             _refreshTimer.Interval = REFRESH_TIMER_DEFAULT_INTERVAL;
         }
+        _refreshTimer.Stop();
         await RefreshAsync();
+        _refreshTimer.Start();
     }
 
     [RelayCommand]
@@ -87,13 +89,17 @@ public partial class TextReadingsViewModel : CdrViewModelBase
         {
             SetMinMaxReadingDates();
 
-            ReadingDate = new DateTime(
-                DateTime.Now.Year,
-                DateTime.Now.Month,
-                DateTime.Now.Day,
-                0,
-                0,
-                0);
+            // A day picked and not yet loaded is kept; else the readings go back to today.
+            if (_downloadedDate == ReadingDate)
+            {
+                ReadingDate = new DateTime(
+                    DateTime.Now.Year,
+                    DateTime.Now.Month,
+                    DateTime.Now.Day,
+                    0,
+                    0,
+                    0);
+            }
 
             await GetReadingsAsync();
         }

@@ -95,6 +95,9 @@ public class ReadingsTests
         try
         {
             Assert.Contains($"readingsCollection: (empty) {AppResources.LabelNoInternet}\n", await phone.RunAsync("tap textReadingsButton"));
+            // Nothing loaded yet: a day picked stays picked.
+            var tomorrow = DateTime.Today.AddDays(1);
+            Assert.Contains($"datePicker: {tomorrow:yyyy-MM-dd}\n", await phone.RunAsync($"date datePicker {tomorrow:yyyy-MM-dd}"));
 
             var services = MauiApplication.Current.Services;
             CdrViewModelBase[] models =

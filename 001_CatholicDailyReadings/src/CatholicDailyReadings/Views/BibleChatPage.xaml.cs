@@ -24,6 +24,8 @@ public partial class BibleChatPage : ContentPage
     {
         if (!args.Url.StartsWith("file://") && !args.Url.Contains("https://web.powerva.microsoft.com"))
         {
+            // abort the traditional browser opening. This prevents leaving the WebView
+            args.Cancel = true;
             // launches the browser while leaving the WebView intact...
             try
             {
@@ -33,8 +35,6 @@ public partial class BibleChatPage : ContentPage
             {
                 // if can't open link...
             }
-            // abort the traditional browser opening. This prevents leaving the WebView
-            args.Cancel = true;
         }
     }
 

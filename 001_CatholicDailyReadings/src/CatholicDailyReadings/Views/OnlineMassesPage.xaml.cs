@@ -52,7 +52,7 @@ public partial class OnlineMassesPage : ContentPage
                 {
                     // Track when people view an online mass.
                     Microsoft.AppCenter.Analytics.Analytics.TrackEvent("ViewOnlineMass");
-                    await Shell.Current.GoToAsync($"videoplayer?title={_viewModel.SelectedMass.Summary}&url={HttpUtility.UrlEncode(_viewModel.SelectedMass.Description)}");
+                    await Shell.Current.GoToAsync($"videoplayer?title={HttpUtility.UrlEncode(_viewModel.SelectedMass.Summary)}&url={HttpUtility.UrlEncode(_viewModel.SelectedMass.Description)}");
                 }
             }
             catch (Exception ex)
