@@ -46,12 +46,13 @@ public class TextReadingsTests : IDisposable
         Assert.DoesNotContain("Related", reading.HtmlReading);
     }
 
+    // A link of the site's own, without its address, is read from the site.
     [Fact]
     public async Task PageLinkingSeveralReadings()
     {
         const string readings = "http://www.usccb.org/bible/readings/";
         _server.Pages[readings + "122526.cfm"] = "<div id='page-container'>"
-            + $"<a href='{readings}122526-Night.cfm'>Mass during the Night</a><a href='{readings}122526-Day.cfm'>Mass during the Day</a></div>";
+            + $"<a href='{readings}122526-Night.cfm'>Mass during the Night</a><a href='/bible/readings/122526-Day.cfm'>Mass during the Day</a></div>";
         _server.Pages[readings + "122526-Night.cfm"] = Page("Nativity of the Lord", "The people who walked in darkness");
         _server.Pages[readings + "122526-Day.cfm"] = Page("Nativity of the Lord", "In the beginning was the Word");
 

@@ -53,9 +53,9 @@ namespace CatholicDailyReadings.Library.Services
             {
                 foreach(var link in multipleReadingLinks)
                 {
-                    var readingUri = new Uri(link.Url);
-                    if (string.IsNullOrEmpty(readingUri.Host))
-                        link.Url = $"{SiteBaseUrl}{link.Url}";
+                    var readingUri = new Uri(link.Url, UriKind.RelativeOrAbsolute);
+                    if (!readingUri.IsAbsoluteUri || string.IsNullOrEmpty(readingUri.Host))
+                        link.Url = $"{SiteBaseUrl}{link.Url.TrimStart('/')}";
 
                     var readingHtml = await readingsContentService.DownloadReadingsContent(new Uri(link.Url));
                     var titleHtml = GetTitleHtml(readingHtml);
@@ -162,7 +162,7 @@ namespace CatholicDailyReadings.Library.Services
 
         static string RemoveStore(string s)
         {
-            var regex1 = new Regex("(<.*>.*\n*Experience the richness of your faith*</.*>)");
+            var regex1 = new Regex("(<.*>.*\n*Experience the richness of your faith.*</.*>)");
             s = regex1.Replace(s, string.Empty);
 
             var regex2 = new Regex("(<.*>.*\n*What will you discover.*</.*>)");
