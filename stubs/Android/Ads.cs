@@ -13,9 +13,25 @@ namespace Android.Gms.Ads
         {
         }
 
-        public string? AdUnitId { get; set; }
+        string? _adUnitId;
+        AdSize? _adSize;
 
-        public AdSize? AdSize { get; set; }
+        // As in the SDK, the ad unit and the ad size can each be set only once.
+        public string? AdUnitId
+        {
+            get => _adUnitId;
+            set => _adUnitId = _adUnitId is null ? value : throw new InvalidOperationException("The ad unit ID can only be set once on AdView.");
+        }
+
+        public AdSize? AdSize
+        {
+            get => _adSize;
+            set => _adSize = _adSize is null ? value : throw new InvalidOperationException("The ad size can only be set once on AdView.");
+        }
+
+        public void Destroy()
+        {
+        }
 
         public void LoadAd(AdRequest request)
         {

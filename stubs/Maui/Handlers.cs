@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.Maui.Core (not served here): views, property mappers and view handlers. A handler registered with
-// ConfigureMauiHandlers is made for a view when its page is shown, makes its platform view and runs every mapping on it.
+// ConfigureMauiHandlers is made for a view when its page is shown, makes its platform view and runs every mapping on it,
+// then a property's mapping again when that property changes.
 using Android.Content;
 using Microsoft.Maui.Controls;
 
@@ -46,6 +47,10 @@ namespace Microsoft.Maui.Handlers
             Context = MauiAppCompatActivity.Current;
             MakePlatformView();
             foreach (var mapping in mapper.Mappings.Values) mapping(this, view);
+            view.PropertyChanged += (_, e) =>
+            {
+                if (mapper.Mappings.TryGetValue(e.PropertyName!, out var mapping)) mapping(this, view);
+            };
         }
 
         private protected abstract void MakePlatformView();
@@ -57,6 +62,10 @@ namespace Microsoft.Maui.Handlers
         public TPlatformView PlatformView { get; private set; } = null!;
 
         protected abstract TPlatformView CreatePlatformView();
+
+        protected virtual void DisconnectHandler(TPlatformView platformView)
+        {
+        }
 
         private protected override void MakePlatformView() => PlatformView = CreatePlatformView();
     }

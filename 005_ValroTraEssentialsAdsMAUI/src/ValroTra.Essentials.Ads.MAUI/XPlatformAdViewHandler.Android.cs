@@ -20,8 +20,11 @@ public class XPlatformAdViewHandler : ViewHandler<IXPlatformAdView, AdView>
 
 	private static void MapAdUnitId(XPlatformAdViewHandler handler, IXPlatformAdView adView)
 	{
-		handler.PlatformView.AdUnitId = adView.AdUnitId;
-		handler.PlatformView.AdSize = AdSize.Banner;
+		if (handler.PlatformView.AdUnitId is null)
+		{
+			handler.PlatformView.AdUnitId = adView.AdUnitId;
+			handler.PlatformView.AdSize = AdSize.Banner;
+		}
 		AdRequest adRequest = new AdRequest.Builder().Build();
 		handler.PlatformView.LoadAd(adRequest);
 	}
@@ -29,6 +32,12 @@ public class XPlatformAdViewHandler : ViewHandler<IXPlatformAdView, AdView>
 	protected override AdView CreatePlatformView()
 	{
 		return new AdView(Context!);
+	}
+
+	protected override void DisconnectHandler(AdView platformView)
+	{
+		platformView.Destroy();
+		base.DisconnectHandler(platformView);
 	}
 
 }

@@ -60,6 +60,10 @@ public class AppServicesTests
         await Phone.StartAsync();
         Assert.Equal("ANDROID_AD_UNIT_ID_PLACEHOLDER", ((XPlatformAdView)Phone.Page.FindByName("adUnit")!).AdUnitId);
         Assert.Equal([$"[ad] {AdSize.Banner} ANDROID_AD_UNIT_ID_PLACEHOLDER"], AdView.Records);
+
+        // A later ad unit reloads the ad on the view's first one: the SDK takes a unit only once.
+        ((XPlatformAdView)Phone.Page.FindByName("adUnit")!).AdUnitId = "OTHER_AD_UNIT_ID";
+        Assert.Equal($"[ad] {AdSize.Banner} ANDROID_AD_UNIT_ID_PLACEHOLDER", AdView.Records[^1]);
     }
 
     [Fact]
