@@ -6,7 +6,7 @@ using Android.Runtime;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Essentials;
 using GalaSoft.MvvmLight.Ioc;
-using CatholicDailyReadingsLibrary.Interfaces;
+using CatholicDailyReadings.Library.Interfaces;
 using MediaManager;
 using Xamarin.Forms;
 
