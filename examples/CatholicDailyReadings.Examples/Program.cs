@@ -6,8 +6,8 @@ using CatholicDailyReadings.Library.Resources;
 using ValroTra.Essentials.Utilities;
 
 // One example for each library, on input given on the command line:
-//   audio yyyy-MM-dd     part 003 (CatholicDailyReadings.Library): the day's reading addresses and dates read back from titles
-//   html "<p>...</p>"    part 004 (ValroTra.Essentials): the links and the plain text of an HTML fragment
+//   audio yyyy-MM-dd     CatholicDailyReadings.Library: the day's reading addresses and dates read back from titles
+//   html "<p>...</p>"    ValroTra.Essentials: the links and the plain text of an HTML fragment
 switch (args.Length == 2 ? args[0] : null)
 {
     case "audio":
