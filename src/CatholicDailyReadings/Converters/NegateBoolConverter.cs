@@ -6,7 +6,7 @@ namespace CatholicDailyReadings.Converters
 {
     public class NegateBoolConverter : IValueConverter
     {
-        public object Convert(object value, System.Type targetType, object parameter, CultureInfo culture)
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return !(bool)value;
         }

@@ -39,8 +39,8 @@ namespace CatholicDailyReadings.ViewModels
                 {
                     IsRefreshing = true;
                     StatusMessage = AppResources.LabelRefreshing;
-                    var reflections = await _prayersClient.GetAsync();
-                    Prayers = reflections.ToList();
+                    var prayers = await _prayersClient.GetAsync();
+                    Prayers = prayers.ToList();
                 }
                 catch (System.Exception e)
                 {

@@ -30,8 +30,8 @@ namespace CatholicDailyReadings.ViewModels
                 SimpleIoc.Default.Register(() => omc);
                 var rc = new ReflectionsClient(cdrHttpClient);
                 SimpleIoc.Default.Register(() => rc);
-                var majc = new AudioReadingsClient(cdrHttpClient);
-                SimpleIoc.Default.Register(() => majc);
+                var arc = new AudioReadingsClient(cdrHttpClient);
+                SimpleIoc.Default.Register(() => arc);
                 var trc = new TextReadingsClient(cdrHttpClient);
                 SimpleIoc.Default.Register(() => trc);
             }

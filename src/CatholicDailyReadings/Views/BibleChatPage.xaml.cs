@@ -44,7 +44,7 @@ public partial class BibleChatPage : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
-        _logger.LogInformation("BibleChatPage", Array.Empty<object>());
+        _logger.LogInformation("BibleChatPage");
     }
 
     protected override void OnDisappearing()

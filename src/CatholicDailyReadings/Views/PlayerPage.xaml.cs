@@ -12,7 +12,7 @@ public class PlayerPage : ContentPage
         _url = string.Empty;
     }
 
-    //#area properties
+    //#region properties
     public string Url
     {
         get

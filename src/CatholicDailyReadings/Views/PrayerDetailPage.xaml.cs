@@ -27,7 +27,7 @@ public partial class PrayerDetailPage : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
-        _logger.LogInformation(nameof(PrayerDetailPage), []);
+        _logger.LogInformation(nameof(PrayerDetailPage));
     }
 
     protected override void OnDisappearing()
