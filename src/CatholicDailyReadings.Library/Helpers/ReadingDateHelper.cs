@@ -14,16 +14,14 @@ namespace CatholicDailyReadings.Library.Helpers
 
         public static DateTime GetMinReadingDate()
         {
-            var now = DateTime.Now.Subtract(new TimeSpan(READING_DATE_OFFSET_DAYS, 0, 0, 0));
-            var date = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-            return date;
+            var minReadingDate = DateTime.Now.Subtract(new TimeSpan(READING_DATE_OFFSET_DAYS, 0, 0, 0));
+            return new DateTime(minReadingDate.Year, minReadingDate.Month, minReadingDate.Day, 0, 0, 0);
         }
 
         public static DateTime GetMaxReadingDate()
         {
-            var now = DateTime.Now.Add(new TimeSpan(READING_DATE_OFFSET_DAYS, 0, 0, 0));
-            var date = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-            return date;
+            var maxReadingDate = DateTime.Now.Add(new TimeSpan(READING_DATE_OFFSET_DAYS, 0, 0, 0));
+            return new DateTime(maxReadingDate.Year, maxReadingDate.Month, maxReadingDate.Day, 0, 0, 0);
         }
 
         public static string GetTextReadingDateString(DateTime date)

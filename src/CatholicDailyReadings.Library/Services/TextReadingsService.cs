@@ -113,7 +113,7 @@ namespace CatholicDailyReadings.Library.Services
         {
             var doc = new HtmlDocument();
             doc.LoadHtml(readingPageHtml);
-            var xpath = "//div[contains(@class, 'b-lectionary')]";
+            var xpath = $"//div[contains(@class, '{TITLE_CLASS}')]";
             return doc.DocumentNode?.SelectSingleNode(xpath)?.OuterHtml ?? string.Empty;
         }
 

@@ -5,10 +5,10 @@ namespace ValroTra.Essentials.Utilities
 {
     public static class HtmlToText
     {
-        public static string Convert(string path)
+        public static string Convert(string html)
         {
             var htmlDoc = new HtmlDocument();
-            htmlDoc.LoadHtml(path);
+            htmlDoc.LoadHtml(html);
 
             var sw = new StringWriter();
             ConvertTo(htmlDoc.DocumentNode, sw);
